@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty world on the engine stand-in, with its own PlayerPrefs file.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+	protected EngineTest()
+	{
+		var prefs = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.json");
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
+		File.Delete(prefs);
+		Engine.Reset();
+	}
+
+	public void Dispose() => Engine.Reset();
+
+	protected static T Make<T>(string name = null, Component parent = null) where T : Component
+	{
+		var go = new GameObject(name ?? typeof(T).Name);
+		if (parent)
+			go.transform.SetParent(parent.transform, false);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	/// <summary>Wires a field as the scene would, private [SerializeField] ones included.</summary>
+	protected static void Set(object target, string field, object value) => Field(target.GetType(), field).SetValue(target, value);
+
+	protected static T Get<T>(object target, string field) => (T)Field(target.GetType(), field).GetValue(target);
+
+	static FieldInfo Field(Type type, string name)
+	{
+		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+		for (var t = type; t != null; t = t.BaseType)
+			if (t.GetField(name, flags) is FieldInfo f)
+				return f;
+		throw new MissingFieldException(type.Name, name);
+	}
+}
