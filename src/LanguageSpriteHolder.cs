@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public class LanguageSpriteHolder : ScriptableObject
 {
-    public LanguageSprite[] sprites;
+    public LanguageSprites[] sprites;
 }

@@ -1,0 +1,6 @@
+public enum LanguageSpriteType
+{
+    StarterPackCollect,
+    StarterPackAscend,
+    CollectPack
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace MIVEFEN.Localization
+{
+    public interface IFontLabel
+    {
+        void Refresh();
+        Transform GetTransform();
+    }
+}
