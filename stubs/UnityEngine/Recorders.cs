@@ -116,11 +116,15 @@ namespace UnityEngine
         }
 
         public Burst[] bursts = new Burst[0];
-        public int emitted;
+        public int emitted, playCount;
         public bool isPlaying { get; private set; }
         public EmissionModule emission => new EmissionModule { system = this };
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+            playCount++;
+            isPlaying = true;
+        }
 
         public void Stop() => isPlaying = false;
 
@@ -241,10 +245,6 @@ namespace UnityEngine
         public bool blocksRaycasts = true;
 
         internal override string Describe() => $"alpha {alpha:0.##}" + (interactable ? "" : " locked");
-    }
-
-    namespace Networking
-    {
     }
 }
 
