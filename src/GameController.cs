@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The game scene's controller: taps on the current opponent.
+/// </summary>
+public class GameController : MonoBehaviour
+{
+	public static GameController Instance;
+
+	void Awake()
+	{
+		Instance = this;
+	}
+
+	/// <summary>
+	/// Each tap takes the player's gear score off the current opponent; a beaten opponent pays its
+	/// reward and the next one comes.
+	/// </summary>
+	public void Tap(int count)
+	{
+		var current = OpponentsController.Instance.opponents[0];
+		current.health -= PlayerGearScoreController.GetForcedTotalGearScore() * count;
+		if (current.health > 0)
+			return;
+		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
+		StagesManager.OpponentDefeated();
+		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);
+		if (MapController.instance)
+		{
+			MapController.instance.PlayDefeatAnim();
+			MapController.instance.PlayRewardParticles(true, false);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public static class LayerHelper
+{
+	public static void SetLayerRecursively(GameObject go, int layer)
+	{
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+			SetLayerRecursively(child.gameObject, layer);
+	}
+}

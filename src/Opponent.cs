@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+
+public enum OpponentType
+{
+	Normal,
+	Boss
+}
+
+[Serializable]
+public class Opponent
+{
+	public OpponentType type;
+	public BigNumber gearScore;
+	public BigNumber rewardSoft;
+	public bool bonusOpponent;
+}
+
+[Serializable]
+public class Stage
+{
+	public List<Opponent> opponents;
+}
