@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The game scene's controller: taps on the current opponent.
 /// </summary>
-public class GameController : MonoBehaviour
+public partial class GameController : MonoBehaviour
 {
 	public static GameController Instance;
 
@@ -20,10 +20,12 @@ public class GameController : MonoBehaviour
 	{
 		var current = OpponentsController.Instance.opponents[0];
 		current.health -= PlayerGearScoreController.GetForcedTotalGearScore() * count;
+		PlayerPrefsController.SetInt("Taps", PlayerPrefsController.GetInt("Taps") + count);
 		if (current.health > 0)
 			return;
 		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
 		StagesManager.OpponentDefeated();
+		PlayerPrefsController.SetInt("OpponentsDefeated", PlayerPrefsController.GetInt("OpponentsDefeated") + 1);
 		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);
 		if (MapController.instance)
 		{

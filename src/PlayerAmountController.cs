@@ -17,9 +17,18 @@ public class PlayerAmountController
 		get { return new BigNumber(PlayerPrefsController.GetString("SoftAmount", "0")); }
 		set
 		{
+			var gained = value - SoftAmount;
+			if (gained > 0)
+				PlayerPrefsController.SetString("SoftCollected", (new BigNumber(PlayerPrefsController.GetString("SoftCollected", "0")) + gained).GetSaveFormat());
 			PlayerPrefsController.SetString("SoftAmount", value.GetSaveFormat());
 			SoftAction?.Invoke();
 		}
+	}
+
+	public int PremiumAmount
+	{
+		get { return PlayerPrefsController.GetInt("PremiumAmount"); }
+		set { PlayerPrefsController.SetInt("PremiumAmount", value); }
 	}
 
 	public int CollectAmount

@@ -26,6 +26,7 @@ public abstract class SkillBase : MonoBehaviour
 	public void Activate()
 	{
 		isActive = true;
+		PlayerPrefsController.SetInt("SkillsUsed", PlayerPrefsController.GetInt("SkillsUsed") + 1);
 		SkillsManager.SkillChanged();
 		StartCoroutine(ActionCoroutine());
 		StartCoroutine(Deactivate());
