@@ -104,12 +104,13 @@ public class ActiveTournamentPopup : TournamentPopup
 				{
 					// When the player is tied with the previous row, this searches upward for a
 					// row with a different position. It stops before the top three and keeps the
-					// last match it finds, which is the one nearest the top.
+					// first match it finds, the nearest one above the player.
 					for (int i = userIndex - 2; i > 2; i--)
 					{
 						if (userList[i].position != userList[userIndex].position)
 						{
 							UpdateFriendElement(3, userList[i]);
+							break;
 						}
 					}
 				}

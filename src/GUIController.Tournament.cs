@@ -1,0 +1,7 @@
+/// <summary>The tournament's windows.</summary>
+public partial class GUIController
+{
+	public FailPopup failPopup;
+	public RewardsPanePopup rewardsPanePopup;
+	public FinishTournamentPopup finishTournamentPopup;
+}

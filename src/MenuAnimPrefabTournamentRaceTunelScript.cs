@@ -1,0 +1,4 @@
+/// <summary>The tournament window's race tunnel.</summary>
+public class MenuAnimPrefabTournamentRaceTunelScript : TournamentMenuAnim
+{
+}
