@@ -179,10 +179,7 @@ public class AchievmentPaneController : MonoBehaviour, IClose, IGuiControl
 						}
 						if (items[i].achieType.CanUpgradeExternal())
 						{
-							// The casts use the list index i, not the item id. Disabled
-							// achievements are skipped in Init, so after a skip the index no
-							// longer matches the achievement type.
-							ExternalAchievementsManager.Instance.UnlockAchievement((AchievmentType)i);
+							ExternalAchievementsManager.Instance.UnlockAchievement((AchievmentType)items[i].id);
 						}
 					}
 
@@ -389,7 +386,7 @@ public class AchievmentPaneController : MonoBehaviour, IClose, IGuiControl
 				}
 				if (items[i].achieType.CanUpgradeExternal())
 				{
-					ExternalAchievementsManager.Instance.UnlockAchievement((AchievmentType)i);
+					ExternalAchievementsManager.Instance.UnlockAchievement((AchievmentType)items[i].id);
 				}
 			}
 		}

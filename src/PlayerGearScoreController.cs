@@ -7,11 +7,14 @@ public static class PlayerGearScoreController
 
 	public static void SetUpgradesGearScore(BigNumber gearScore) => upgradesGearScore = gearScore;
 
-	/// <summary>The total, computed from the upgrades first if nothing has fed it yet.</summary>
+	/// <summary>
+	/// The total, computed from the upgrades first if nothing has fed it yet; each achievement
+	/// level adds its bonus.
+	/// </summary>
 	public static BigNumber GetForcedTotalGearScore()
 	{
 		if (!upgradesGearScore.HasValue)
 			BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
-		return upgradesGearScore.Value;
+		return upgradesGearScore.Value * (1 + StartParametersContainer.AchievementPreformancebonus * AchievmentManager.Instance.GetLevelsSum());
 	}
 }
