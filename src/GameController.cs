@@ -26,6 +26,7 @@ public partial class GameController : MonoBehaviour
 		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
 		StagesManager.OpponentDefeated();
 		PlayerPrefsController.SetInt("OpponentsDefeated", PlayerPrefsController.GetInt("OpponentsDefeated") + 1);
+		StandardRater.Instance.StageWon();
 		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);
 		if (MapController.instance)
 		{
