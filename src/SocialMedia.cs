@@ -4,7 +4,7 @@ using System.Diagnostics;
 using UnityEngine;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
-using MIVEFEN.PlayFabPhotonPlugin.PlayFabHelper;
+using static MIVEFEN.PlayFabPhotonPlugin.PlayFabHelper;
 using MIVEFEN.Localization;
 
 public static class SocialMedia
