@@ -12,6 +12,7 @@ public partial class GUIController : MonoBehaviour
 	public MilestoneIconsController upgradeInfoMilestones;
 	public StarterPackButton starterPackButton;
 	public TournamentButton tournamentButton;
+	public AchievmentPaneController achievmentPane;
 
 	/// <summary>The open windows, newest last; the back button closes the newest.</summary>
 	public readonly List<GameObject> backQueue = new List<GameObject>();
@@ -19,6 +20,13 @@ public partial class GUIController : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+	}
+
+	/// <summary>Builds the upgrade list and the achievements once the scene is up.</summary>
+	void Start()
+	{
+		BasicUpgradeItemsController.instance.Init();
+		achievmentPane.Init();
 	}
 
 	public void AddToBackQueue(GameObject window)

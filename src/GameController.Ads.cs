@@ -10,8 +10,6 @@ public partial class GameController
 
 	public void removeBlurOnWindow() => windowBlur.SetActive(false);
 
-	void Start() => AddSoftFromOff.AddOfflineSoft();
-
 	void OnApplicationPause(bool pause)
 	{
 		if (pause)

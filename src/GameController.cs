@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game scene's controller: taps on the current opponent.
+/// The game scene's controller: the game's start and taps on the current opponent.
 /// </summary>
 public partial class GameController : MonoBehaviour
 {
@@ -10,6 +10,20 @@ public partial class GameController : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	/// <summary>
+	/// The game's start: init is done, the store opens if Google sign-in came during loading, the
+	/// offline earnings are paid and the loader's splash goes.
+	/// </summary>
+	void Start()
+	{
+		GameManager.initDone = true;
+		if (SocialMedia.IsLoggedToGoogle())
+			iapStore.Init();
+		AddSoftFromOff.AddOfflineSoft();
+		if (MainLoaderSplash.instance)
+			MainLoaderSplash.instance.DestroyLoader();
 	}
 
 	/// <summary>

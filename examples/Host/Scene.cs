@@ -6,39 +6,51 @@ using UnityEngine;
 /// <summary>
 /// Builds objects as a scene would: every unset field of an engine type (or of one of the view
 /// types named) gets a child object holding that component, wired the same way; arrays get three.
-/// Objects are laid out as on a canvas, with a RectTransform.
+/// Objects are laid out as on a canvas, with a RectTransform. The game's art fields get blank
+/// placeholders named after the field, five to an array.
 /// </summary>
 public static class Scene
 {
 	const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-	public static T Add<T>(string name, Component parent = null, params Type[] views) where T : Component
+	public static T Add<T>(string name, Component parent = null, params Type[] views) where T : Component => Add<T>(name, parent, null, views);
+
+	/// <summary>As Add, with the fields that preset sets wired first.</summary>
+	public static T Add<T>(string name, Component parent, Action<T> preset, params Type[] views) where T : Component
 	{
 		var go = new GameObject(name, typeof(RectTransform));
 		if (parent)
 			go.transform.SetParent(parent.transform, false);
-		return Wire(go.GetComponent<T>() ?? go.AddComponent<T>(), views);
+		var component = go.GetComponent<T>() ?? go.AddComponent<T>();
+		preset?.Invoke(component);
+		return Wire(component, views);
 	}
 
 	public static T Wire<T>(T component, params Type[] views) where T : Component
 	{
 		for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
-			foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly).Where(f => f.GetValue(component) == null))
+			foreach (var field in type.GetFields(Fields | BindingFlags.DeclaredOnly).Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && f.GetValue(component) == null))
 			{
 				var fieldType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
 				Func<int, object> make = null;
-				if (fieldType == typeof(GameObject))
+				var count = 3;
+				if ((fieldType == typeof(Sprite) || fieldType == typeof(Mesh)) && type.Assembly != typeof(GameObject).Assembly)
+				{
+					make = i => typeof(Resources).GetMethod(nameof(Resources.Load)).MakeGenericMethod(fieldType).Invoke(null, new object[] { field.Name + (field.FieldType.IsArray ? i.ToString() : "") });
+					count = 5;
+				}
+				else if (fieldType == typeof(GameObject))
 					make = i => Add<Transform>(field.Name, component).gameObject;
 				else if (typeof(Component).IsAssignableFrom(fieldType) && (fieldType.Assembly == typeof(GameObject).Assembly || views.Contains(fieldType)))
-					make = i => typeof(Scene).GetMethod(nameof(Add)).MakeGenericMethod(fieldType).Invoke(null, new object[] { field.Name + (i > 0 ? i.ToString() : ""), component, views });
+					make = i => typeof(Scene).GetMethods().Single(m => m.Name == nameof(Add) && m.GetParameters().Length == 4).MakeGenericMethod(fieldType).Invoke(null, new object[] { field.Name + (i > 0 ? i.ToString() : ""), component, null, views });
 				else if (fieldType.IsSerializable && fieldType.IsClass && fieldType != typeof(string) && !fieldType.IsGenericType && !typeof(Delegate).IsAssignableFrom(fieldType))
 					make = i => Activator.CreateInstance(fieldType);
 				if (make == null)
 					continue;
 				if (field.FieldType.IsArray)
 				{
-					var array = Array.CreateInstance(fieldType, 3);
-					for (var i = 0; i < 3; i++)
+					var array = Array.CreateInstance(fieldType, count);
+					for (var i = 0; i < count; i++)
 						array.SetValue(make(i), i);
 					field.SetValue(component, array);
 				}

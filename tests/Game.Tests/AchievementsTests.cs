@@ -16,7 +16,7 @@ public class AchievementsTests : EngineTest
 	{
 		var holder = Make<SpriteHolder>();
 		(grey, orange) = (holder.grayButtonSprite, holder.orangeButtonSprite) = (new Sprite(), new Sprite());
-		Scene.Add<GUIController>("GUI");
+		Scene.Add<GUIController>("GUI").enabled = false;
 		Scene.Add<MainCam>("Cam");
 		Scene.Add<MenuPanel>("Menu", null, Views);
 		Make<ProgressBarController>();

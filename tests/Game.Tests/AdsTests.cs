@@ -25,6 +25,7 @@ public class AdsTests : EngineTest, IDisposable
 		Make<OpponentsController>().opponents = new[] { Make<OpponentController>() };
 		BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
 		var gui = Scene.Add<GUIController>("GUI", null, Views);
+		gui.enabled = false;
 		Engine.Frame(0.1f);
 		return gui;
 	}
@@ -116,6 +117,7 @@ public class AdsTests : EngineTest, IDisposable
 	public void BlueprintPopupsComeAtLeastOneAndAHalfSecondsApartUnderTheGuiRoot()
 	{
 		var gui = Scene.Add<GUIController>("GUI");
+		gui.enabled = false;
 		var prefab = Scene.Add<BlueprintAnimationController>("Blueprint", Scene.Prefabs());
 		prefab.anim.clip = new AnimationClip { length = 3f };
 		var container = Make<BlueprintAnimationContainer>();

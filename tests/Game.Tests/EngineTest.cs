@@ -7,6 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Each test starts from an empty world on the engine stand-in, with its own PlayerPrefs file.
+/// Tests that use GUIController only to hold windows disable it, so the game's start (its Start)
+/// does not run.
 /// </summary>
 public abstract class EngineTest : IDisposable
 {

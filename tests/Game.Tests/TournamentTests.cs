@@ -25,6 +25,7 @@ public class TournamentTests : EngineTest, IDisposable
 		PlayFabAuthentication.LogIn("me", null, null, null);
 		Make<SpriteHolder>();
 		gui = Scene.Add<GUIController>("GUI", null, Views);
+		gui.enabled = false;
 		popup = Scene.Add<ActiveTournamentPopup>("Popup", null, Views);
 		popup.leaderboardPlayers = Enumerable.Range(0, 5).Select(i => Scene.Add<FriendElement>("Row" + i, popup)).ToArray();
 	}

@@ -17,7 +17,9 @@ public class UpgradeListTests : EngineTest
 		holder.basicUpgradeIcons = Scene.Sprites("part", 26);
 		holder.milestoneIcons = Scene.Sprites("milestone", 5);
 		(green, grey, orange) = (holder.greenButtonSprite, holder.grayButtonSprite, holder.orangeButtonSprite) = (new Sprite(), new Sprite(), new Sprite());
-		Scene.Add<GUIController>("GUI", null, Views).upgradeInfoWindow.SetActive(false);
+		var gui = Scene.Add<GUIController>("GUI", null, Views);
+		gui.enabled = false;
+		gui.upgradeInfoWindow.SetActive(false);
 		var row = Scene.Add<BasicUpgradeItem>("UpgradeRow", Scene.Prefabs(), Views);
 		row.milestoneIconsController.milestoneColor = Color.white;
 		var list = Make<BasicUpgradeItemsController>();
