@@ -65,7 +65,7 @@ public class StoreTests : EngineTest
 		SocialMedia.LoginToGoogle();
 		Assert.Equal(0, AutoLog);
 
-		PlayGamesPlatform.Activate();
+		PlayGamesPlatform.Activate().SignOut();
 		GameManager.initDone = true;
 		SocialMedia.LoginToGoogle();
 		GameManager.initDone = false;
