@@ -14,8 +14,6 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero => new Vector2(0f, 0f);
-
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -188,19 +186,14 @@ namespace UnityEngine
 
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new System.Random();
 
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
 
         public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
-
-        public static float value => (float)random.NextDouble();
     }
 }

@@ -39,8 +39,6 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1080;
-        public static int height => 1920;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
@@ -51,8 +49,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
-
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }
 
@@ -79,21 +75,13 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue, JsonValueKind.Number, v => v.TryGetInt32(out var i) ? i : defaultValue);
 
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue, JsonValueKind.Number, v => v.GetSingle());
-
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue, JsonValueKind.String, v => v.GetString());
 
         public static void SetInt(string key, int value) => Set(key, value);
 
-        public static void SetFloat(string key, float value) => Set(key, value);
-
         public static void SetString(string key, string value) => Set(key, value);
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
         public static void DeleteKey(string key) => Values.Remove(key);
-
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
