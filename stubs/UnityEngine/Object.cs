@@ -52,8 +52,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => Engine.Instantiate(original, null);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Engine.Instantiate(original, parent);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Engine.Instantiate(original, parent);
     }
 
     public sealed class GameObject : Object
@@ -246,12 +244,6 @@ namespace UnityEngine
         {
             get { return localRotation.eulerAngles; }
             set { localRotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);

@@ -63,14 +63,6 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static T CloneAsset<T>(T original) where T : Object
-        {
-            var copy = (T)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             foreach (var f in SerializedFields(from.GetType()))
