@@ -43,6 +43,16 @@ public class AchievmentItem : MonoBehaviour
 		fullBarAnim.SetActive(!animBlock && CanUpgrade);
 	}
 
+	/// <summary>The collect button: a row that can be collected goes up a level, as CollectAll does for every row.</summary>
+	public void Collect()
+	{
+		if (!CanUpgrade)
+			return;
+		PlayAnimCoroutine();
+		AchievmentManager.Instance.UpgradeAchievment(id);
+		controller.Refresh(true);
+	}
+
 	public void PlayAnimCoroutine() => StartCoroutine(PlayAnim());
 
 	IEnumerator PlayAnim()

@@ -39,7 +39,8 @@ public struct BigNumber : IComparable<BigNumber>
 	{
 		if (m == 0 || double.IsNaN(m) || double.IsInfinity(m) || e < 15 && Math.Abs(m) * Math.Pow(10, e) < 1e15)
 		{
-			m *= Math.Pow(10, e);
+			// A zero is never negative, so 0 - 0 shows "0".
+			m = m == 0 ? 0 : m * Math.Pow(10, e);
 			e = 0;
 			return;
 		}

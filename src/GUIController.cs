@@ -22,10 +22,11 @@ public partial class GUIController : MonoBehaviour
 		instance = this;
 	}
 
-	/// <summary>Builds the upgrade list and the achievements once the scene is up.</summary>
+	/// <summary>Builds and shows the upgrade list, and builds the achievements, once the scene is up.</summary>
 	void Start()
 	{
 		BasicUpgradeItemsController.instance.Init();
+		BasicUpgradeItemsController.instance.Show();
 		achievmentPane.Init();
 	}
 

@@ -55,9 +55,14 @@ public static class GameScenes
 		var gui = Scene.Add<GUIController>("GUI", null, Views);
 		var row = Scene.Add<BasicUpgradeItem>("UpgradeRow", prefabs, Views);
 		(row.milestoneIconsController.milestoneColor, row.milestoneIconsController.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
+		(gui.upgradeInfoMilestones.milestoneColor, gui.upgradeInfoMilestones.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
+		gui.upgradeInfoMilestones.transform.SetParent(gui.upgradeInfoWindow.transform, false);
+		row.upgradeAnimation.clip = new AnimationClip { name = "Unlock_Ugrade_Press" };
 		Scene.Add<BasicUpgradeItemsController>("Upgrades", gui, u => u.prefabBasicUpgradeItem = row.gameObject, Views).UpgradeMultiplierInfo.localizationId = "basicupgrades_multiplier_x1";
-		var achievementRow = Scene.Add<AchievmentItem>("AchievementRow", prefabs, Views).gameObject;
-		gui.achievmentPane = Scene.Add<AchievmentPaneController>("Achievements", gui, a => a.achievmentPrefab = achievementRow, Views);
+		var achievementRow = Scene.Add<AchievmentItem>("AchievementRow", prefabs, Views);
+		achievementRow.upgradeEffect.SetActive(false);
+		gui.achievmentPane = Scene.Add<AchievmentPaneController>("Achievements", gui, a => a.achievmentPrefab = achievementRow.gameObject, Views);
+		(gui.achievmentPane.group.alpha, gui.achievmentPane.group.interactable, gui.achievmentPane.group.blocksRaycasts) = (0f, false, false);
 		gui.achievmentPane.descriptionText.localizationId = "achievments_description";
 		Scene.Add<MenuPanel>("MenuPanel", gui, Views);
 		Scene.Add<ProgressBarController>("ProgressBar", gui);

@@ -124,6 +124,23 @@ public class AchievementsTests : EngineTest
 	}
 
 	[Fact]
+	public void CollectButtonUpgradesItsRowOnlyWhenCollectable()
+	{
+		PlayerPrefs.SetInt("Trophies", 10);
+		StartGame();
+		var pane = GUIController.instance.achievmentPane;
+		pane.Show();
+		var row = Items(pane).Single(i => i.id == (int)AchievmentType.Trophy);
+		foreach (var level in new[] { 1, 2, 2 })
+		{
+			row.Collect();
+			Assert.Equal(level, Level(AchievmentType.Trophy));
+			Assert.Equal($"Completed: {level}/35", pane.complited.text);
+		}
+		Assert.True(row.upgradeEffect.activeSelf);
+	}
+
+	[Fact]
 	public void HidingParticlesTurnsOffTheGlowOfRowsScrolledPast()
 	{
 		PlayerPrefs.SetInt("Taps", 100);

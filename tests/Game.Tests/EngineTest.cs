@@ -18,9 +18,19 @@ public abstract class EngineTest : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
 		File.Delete(prefs);
 		Engine.Reset();
+		// The currencies are a plain singleton that outlives the world: the listeners go with it.
+		Set(PlayerAmountController.Instance, "SoftAction", null);
 	}
 
 	public void Dispose() => Engine.Reset();
+
+	/// <summary>The game's start: the game scene loaded as the loader loads it, and its first frame.</summary>
+	protected static void StartGame()
+	{
+		Engine.RegisterScene("GameScene", GameScenes.Game);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("GameScene");
+		Engine.Frame(0.1f);
+	}
 
 	protected static T Make<T>(string name = null, Component parent = null) where T : Component
 	{

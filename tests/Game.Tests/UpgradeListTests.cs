@@ -143,6 +143,43 @@ public class UpgradeListTests : EngineTest
 	}
 
 	[Fact]
+	public void StartShowsTheListPricedSoBuyPaysItsPrice()
+	{
+		StartGame();
+		var list = BasicUpgradeItemsController.instance;
+		var tap = list.GetBasicUpgradeItem(0);
+		Assert.Equal("<sprite=0>  0", Text(list.softValue));
+		Assert.Equal("<sprite=1 voffset=-5>10", Text(tap.priceToUpgrade));
+		Assert.Same(SpriteHolder.instance.grayButtonSprite, tap.buyButton.image.sprite);
+		tap.BuyUpgrade();
+		Engine.Run(0.4f);
+		Assert.Equal(0, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.Tap));
+
+		PlayerAmountController.Instance.SoftAmount = 1000;
+		tap.BuyUpgrade();
+		Engine.Run(0.4f);
+		Assert.Equal(1, BasicUpgradeParametersManager.GetUpgradeLv(BasicUpgradeType.Tap));
+		Assert.Equal((BigNumber)990, PlayerAmountController.Instance.SoftAmount);
+	}
+
+	[Fact]
+	public void SceneMilestonePressedAfterALevelUnlocksItsIcon()
+	{
+		PlayerPrefs.SetInt("Upgrade_Tap", 9);
+		PlayerAmountController.Instance.SoftAmount = 500;
+		StartGame();
+		var tap = BasicUpgradeItemsController.instance.GetBasicUpgradeItem(0);
+		tap.BuyUpgrade();
+		Engine.Run(0.4f);
+		tap.BuyUpgrade();
+		Assert.Equal(1, BasicUpgradeSkillsManager.GetLevel(BasicUpgradeType.Tap));
+		Assert.Single(tap.milestoneIconsController.milestoneIcons[0].anim.played);
+		Assert.False(tap.buyButton.interactable);
+		Engine.Frame(0.1f);
+		Assert.True(tap.buyButton.interactable);
+	}
+
+	[Fact]
 	public void InfoOpensOnlyForPartsWithMilestones()
 	{
 		var list = MakeList(0, 1);
