@@ -7,8 +7,8 @@ public class AdOffPopup : AdPopup, IClose
 	public BigNumber rewardCash;
 
 	/// <summary>
-	/// The special reward is subscribed before the video starts. Reward unsubscribes itself, but
-	/// only if the event fires.
+	/// The special reward is subscribed before the video starts. Reward unsubscribes itself when
+	/// the event fires, and Close when no video came.
 	/// </summary>
 	public override void ShowAd()
 	{
@@ -35,6 +35,7 @@ public class AdOffPopup : AdPopup, IClose
 			PlayerAmountController.Instance.forceUpdate = true;
 			PlayerAmountController.Instance.SoftAmount = PlayerAmountController.Instance.SoftAmount + rewardCash;
 		}
+		AdManager.SpecialReward -= Reward;
 		base.Close();
 	}
 

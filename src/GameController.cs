@@ -28,7 +28,7 @@ public partial class GameController : MonoBehaviour
 
 	/// <summary>
 	/// Each tap takes the player's gear score off the current opponent; a beaten opponent pays its
-	/// reward and the next one comes.
+	/// reward and the next one comes. Reaching the next stage counts as a stage won for the rater.
 	/// </summary>
 	public void Tap(int count)
 	{
@@ -38,9 +38,11 @@ public partial class GameController : MonoBehaviour
 		if (current.health > 0)
 			return;
 		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
+		var stage = StagesManager.LoadCurrentStage();
 		StagesManager.OpponentDefeated();
 		PlayerPrefsController.SetInt("OpponentsDefeated", PlayerPrefsController.GetInt("OpponentsDefeated") + 1);
-		StandardRater.Instance.StageWon();
+		if (StagesManager.LoadCurrentStage() != stage)
+			StandardRater.Instance.StageWon();
 		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);
 		if (MapController.instance)
 		{

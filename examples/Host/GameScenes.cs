@@ -66,7 +66,9 @@ public static class GameScenes
 		gui.achievmentPane.descriptionText.localizationId = "achievments_description";
 		Scene.Add<MenuPanel>("MenuPanel", gui, Views);
 		Scene.Add<ProgressBarController>("ProgressBar", gui);
-		Scene.Add<AdPopup>("AdPopup", gui, Views).gameObject.SetActive(false);
+		var adPopup = Scene.Add<AdPopup>("AdPopup", gui, a => a.progressBarMaxSize = 400f, Views);
+		Array.Find(adPopup.GetComponentsInChildren<LocalizedLabel>(), l => l.name == "adGroupReward").localizationId = "ads_group_reward";
+		adPopup.gameObject.SetActive(false);
 		Scene.Add<ActiveTournamentPopup>("TournamentPopup", gui, t => t.leaderboardPlayers = Array.ConvertAll(new int[5], i => Scene.Add<FriendElement>("Player", t, Views)), Views).gameObject.SetActive(false);
 		var blueprint = Scene.Add<BlueprintAnimationController>("BlueprintPopup", prefabs, Views);
 		blueprint.anim.clip = new AnimationClip { name = "blueprint", length = 2f };

@@ -95,21 +95,25 @@ public class AdsTests : EngineTest, IDisposable
 	public void OfflinePopupPaysTheBaseOnceOrAfterTheAdTwiceItWithCollect()
 	{
 		var off = MakeGame().adOffPopup;
-		AdManager.Instance.Init();
 		AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Hard, amount = 1 };
 		SaveOff(105);
 		off.Show();
+		off.ShowAd();
+		Assert.False(off.gameObject.activeSelf);
+		Assert.Equal((BigNumber)50, Soft);
+		AdManager.Instance.Init();
+		off.Show();
 		Assert.Equal("+50", off.rewardText.display.text);
 		off.Close();
-		Assert.Equal((BigNumber)50, Soft);
+		Assert.Equal((BigNumber)100, Soft);
 		off.Show();
 		off.Collect();
-		Assert.Equal((BigNumber)100, Soft);
+		Assert.Equal((BigNumber)150, Soft);
 		off.Show();
 		off.ShowAd();
 		Engine.Run(1.1f);
 		Assert.False(off.gameObject.activeSelf);
-		Assert.Equal((BigNumber)200, Soft);
+		Assert.Equal((BigNumber)250, Soft);
 		Assert.Equal(3, PlayerAmountController.Instance.CollectAmount);
 	}
 
@@ -133,14 +137,23 @@ public class AdsTests : EngineTest, IDisposable
 	}
 
 	[Fact]
-	public void RaterAsksFromTheFirstSessionAtMostTenTimesUntilRated()
+	public void RaterAsksAfterStagesWonFromTheFirstSessionAtMostTenTimesUntilRated()
 	{
 		var gui = MakeGame();
-		void Win() => GameController.Instance.Tap(1000);
+		void Beat(int opponent)
+		{
+			PlayerPrefs.SetInt("CurrentStage", 0);
+			PlayerPrefs.SetInt("CurrentOpponent", opponent);
+			GameController.Instance.Tap(1000);
+		}
+		void Win() => Beat(2);
 		int Shown() => PlayerPrefs.GetInt("ShowRaterCount");
 		Win();
 		Assert.Equal(0, Shown());
 		PlayerPrefsController.Init();
+		Beat(0);
+		Beat(1);
+		Assert.Equal(0, Shown());
 		Win();
 		Assert.Equal(1, Shown());
 		Assert.Same(gui.raterWindow, gui.backQueue.Single());
@@ -153,5 +166,21 @@ public class AdsTests : EngineTest, IDisposable
 		gui.RateNow();
 		Win();
 		Assert.Equal(0, Shown());
+	}
+
+	[Fact]
+	public void SceneAdPopupShowsTheFifthVideosCoinsAndABarGrowingWithVideos()
+	{
+		StartGame();
+		AdManager.Instance.Init();
+		AdRewardController.Instance.currentReward = new RewardData { type = RewardType.Hard, amount = 1 };
+		var popup = Array.Find(GUIController.instance.GetComponentsInChildren<AdPopup>(true), p => p.GetType() == typeof(AdPopup));
+		popup.Show();
+		Assert.Equal("The fifth video: 3 coins", Get<LocalizedLabel>(popup, "adGroupReward").Display.text);
+		Assert.Equal(0f, popup.progressBar.sizeDelta.x);
+		popup.ShowAd();
+		Engine.Run(1.1f);
+		popup.Show();
+		Assert.Equal(80f, popup.progressBar.sizeDelta.x);
 	}
 }
