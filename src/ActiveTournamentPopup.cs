@@ -124,9 +124,8 @@ public class ActiveTournamentPopup : TournamentPopup
 				}
 			}
 
-			// This starts at userList.Count, so the condition is always false. It only hides the
-			// slots that have no entry.
-			for (int i = userList.Count; i < leaderboardPlayers.Length; i++)
+			// Shows the slots that have an entry and hides the rest.
+			for (int i = 0; i < leaderboardPlayers.Length; i++)
 			{
 				leaderboardPlayers[i].gameObject.SetActive(i < userList.Count);
 			}

@@ -1,3 +1,4 @@
+using MIVEFEN.Localization;
 using UnityEngine;
 
 public interface IClose
@@ -28,5 +29,17 @@ public class TournamentButton : MonoBehaviour
 	public void SetParticleActive(bool active)
 	{
 		particles.SetActive(active);
+	}
+
+	/// <summary>The button's press: opens the running tournament, or tells that the server could not be reached.</summary>
+	public void OpenTournament()
+	{
+		TournamentManager.GetActiveTournament(tournament =>
+		{
+			if (tournament != null)
+				GUIController.instance.activeTournamentPopup.Show(tournament, tournament.timeToEnd ?? 0f);
+			else
+				GUIController.instance.failPopup.Show(LocalizationManager.GetText("connection_toserver_fail"), "OK", null);
+		});
 	}
 }

@@ -15,14 +15,21 @@ public class PlayfabManager : ScriptableObject
 	static PlayfabManager instance;
 	public static PlayfabManager Instance => instance ? instance : instance = Resources.Load<PlayfabManager>("Playfab");
 
-	/// <summary>Signs in, then takes the offset of the device clock against the server's.</summary>
+	/// <summary>
+	/// Signs in, then takes the offset of the device clock against the server's and resends a
+	/// purchase receipt that was saved but not answered.
+	/// </summary>
 	public void LogIn()
 	{
 		if (!PlayFabAuthentication.Initialized)
 			PlayFabAuthentication.Initialize(titleId, Application.version, tokenSecretKey, tokenValidTime);
 		var customId = PlayerPrefsController.GetString("CustomId", Guid.NewGuid().ToString("N"));
 		PlayerPrefsController.SetString("CustomId", customId);
-		PlayFabAuthentication.LogIn(customId, data => PlayFabHelper.SetTimeDiffernce(null, null, null), null, null);
+		PlayFabAuthentication.LogIn(customId, data =>
+		{
+			PlayFabHelper.SetTimeDiffernce(null, null, null);
+			PlayFabPurchase.ResendPurchase();
+		}, null, null);
 	}
 
 	/// <summary>The device clock corrected by the offset to the server's, once it is known.</summary>

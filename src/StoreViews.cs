@@ -62,11 +62,17 @@ public class GlobalRenderTexture : MonoBehaviour
 	public void ReleaseRT(int slot) => textures[slot] = null;
 }
 
-/// <summary>The options pane; its Google button shows whether the player is signed in.</summary>
+/// <summary>The options pane; its Google button shows whether the player is signed in, and signs in or out.</summary>
 public class OptionsPane : MonoBehaviour
 {
 	public GameObject googleLoginButton;
 	public GameObject googleLogoutButton;
+
+	void Start() => SetGoogleButton();
+
+	public void LoginToGoogle() => SocialMedia.LoginToGoogle();
+
+	public void LogoutFromGoogle() => SocialMedia.LogoutFromGoogle();
 
 	public void SetGoogleButton()
 	{

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using MIVEFEN.LitJson;
 using MIVEFEN.PlayFabPhotonPlugin;
 
 /// <summary>
-/// The game's side of the backend's tournament: its leaderboard, its end and the prize, each a
-/// cloud-script call. A Reward's type grants 0 soft, 1 premium or 2 collect currency.
+/// The game's side of the backend's tournament: the running one, its leaderboard, its end and the
+/// prize, each a cloud-script call. A Reward's type grants 0 soft, 1 premium or 2 collect currency.
 /// </summary>
 public static class TournamentManager
 {
@@ -12,6 +13,10 @@ public static class TournamentManager
 
 	/// <summary>The shown tournament, whose ranges price the prize.</summary>
 	public static Tournament tournament;
+
+	/// <summary>Gives the running tournament, or null when the request fails.</summary>
+	public static void GetActiveTournament(Action<Tournament> callback) =>
+		Call("GetActiveTournament", null, v => callback(JsonMapper.ToObject<Tournament>(v.ToString())), () => callback(null));
 
 	/// <summary>Gives the leaderboard, or null when the request fails.</summary>
 	public static void GetTournament(Action<List<UserLeaderboardData>> callback) =>
@@ -22,7 +27,7 @@ public static class TournamentManager
 	/// <summary>Collects the prize of the zero-based position and, on success, grants it.</summary>
 	public static void CollectReward(int position, Action<bool> callback) => Call("CollectTournamentReward", position, v =>
 	{
-		if (tournament.GetReward(tournament.rangeValue, position) is Reward reward)
+		if (tournament.GetReward((int)tournament.rangeValue, position) is Reward reward)
 			Grant(reward);
 		callback(true);
 	}, () => callback(false));

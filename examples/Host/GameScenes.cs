@@ -69,7 +69,8 @@ public static class GameScenes
 		var adPopup = Scene.Add<AdPopup>("AdPopup", gui, a => a.progressBarMaxSize = 400f, Views);
 		Array.Find(adPopup.GetComponentsInChildren<LocalizedLabel>(), l => l.name == "adGroupReward").localizationId = "ads_group_reward";
 		adPopup.gameObject.SetActive(false);
-		Scene.Add<ActiveTournamentPopup>("TournamentPopup", gui, t => t.leaderboardPlayers = Array.ConvertAll(new int[5], i => Scene.Add<FriendElement>("Player", t, Views)), Views).gameObject.SetActive(false);
+		gui.activeTournamentPopup = Scene.Add<ActiveTournamentPopup>("TournamentPopup", gui, t => t.leaderboardPlayers = Array.ConvertAll(new int[5], i => Scene.Add<FriendElement>("Player", t, Views)), Views);
+		gui.activeTournamentPopup.gameObject.SetActive(false);
 		var blueprint = Scene.Add<BlueprintAnimationController>("BlueprintPopup", prefabs, Views);
 		blueprint.anim.clip = new AnimationClip { name = "blueprint", length = 2f };
 		Scene.Add<BlueprintAnimationContainer>("Blueprints", gui, b => b.blueprintPrefab = blueprint.gameObject);
@@ -77,7 +78,8 @@ public static class GameScenes
 		Scene.Add<GlobalRenderTexture>("RenderTextures");
 		var packs = Scene.Add<StarterPackControler>("StarterPacks", gui, Views);
 		packs.doubleStarterPackController.controller = packs;
-		foreach (var window in packs.GetComponentsInChildren<StarterPackWindowController>())
+		// The windows are hidden; the double pack's halves stay on inside it.
+		foreach (var window in new StarterPackWindowController[] { packs.carStarterPackWindowController, packs.currencyPremiumCollectStarterPackWindowController, packs.doubleStarterPackController })
 			window.gameObject.SetActive(false);
 
 		foreach (var window in new Component[] { gui.adOffPopup, gui.failPopup, gui.rewardsPanePopup, gui.finishTournamentPopup, gui.blueprintAnimation, gui.noInternetPopup })

@@ -191,6 +191,12 @@ public class BackendTests : EngineTest
 		PlayFabPurchase.ProcessPurchase(Receipt("r3"), "gems", null, onFail);
 		Assert.Equal(new[] { ErrorType.PlayFab, ErrorType.ReceiptAlreadyUsed, ErrorType.UserNotLoggedIn }, errors);
 		Assert.Equal("r3", PlayerPrefs.GetString("PF_gpJson"));
+
+		// The next login resends it.
+		PlayfabManager.Instance.LogIn();
+		Assert.Equal("", PlayerPrefs.GetString("PF_gpJson"));
+		PlayFabPurchase.ProcessPurchase(Receipt("r3"), "gems", null, onFail);
+		Assert.Equal(ErrorType.ReceiptAlreadyUsed, errors.Last());
 	}
 
 	[Fact]

@@ -137,4 +137,29 @@ public class StoreTests : EngineTest
 		Assert.Equal(0, PlayerAmountController.Instance.PremiumAmount);
 		SocialMedia.LogoutFromGoogle();
 	}
+
+	[Fact]
+	public void SceneDoublePackShowsBothHalves()
+	{
+		StartGame();
+		GameController.Instance.iapStore.Init();
+		var pack = GUIController.instance.GetComponentInChildren<StarterPackControler>().doubleStarterPackController;
+		pack.controller.ShowStarterPack(2);
+		var (up, down) = (pack.mixedCollectStarterPackWindowController[0], pack.ascendMixedStarterPackWindowController[1]);
+		Assert.True(up.gameObject.activeInHierarchy && down.gameObject.activeInHierarchy);
+		Assert.Equal(new[] { "+30", "+100", "+5", "+150", "$2.99", "$3.99" }, Texts(up.bonuses).Concat(Texts(down.bonuses)).Append(up.price.text).Append(down.price.text));
+	}
+
+	[Fact]
+	public void AfterAGoogleSignInDuringLoadingTheOptionsPaneOffersSignOut()
+	{
+		PlayGamesPlatform.Activate();
+		SocialMedia.LoginToGoogle();
+		StartGame();
+		var options = GUIController.instance.optionsPane;
+		Assert.True(options.googleLogoutButton.activeSelf && !options.googleLoginButton.activeSelf);
+		options.LogoutFromGoogle();
+		Assert.False(SocialMedia.IsLoggedToGoogle());
+		Assert.True(options.googleLoginButton.activeSelf && !options.googleLogoutButton.activeSelf);
+	}
 }

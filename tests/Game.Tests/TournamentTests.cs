@@ -65,6 +65,34 @@ public class TournamentTests : EngineTest, IDisposable
 		popup.Show(tournament, 60);
 		Assert.Equal(new[] { "1 N0 1.5K", "2 N1 1.5K", "3 N2 1.5K", "4 N3 1.5K", "-" }, Rows());
 		Assert.Equal("2-3 9", Prize(popup.reward));
+
+		Board(1, 0, 1);
+		popup.Show(tournament, 60);
+		Board(8, 0, 1, 2, 3, 4, 5, 6, 7, 8);
+		popup.Show(tournament, 60);
+		Assert.Equal(new[] { "1 N0 1.5K", "2 N1 1.5K", "3 N2 1.5K", "8 N7 1.5K", "9 N8 1.5K" }, Rows());
+	}
+
+	[Fact]
+	public void TheButtonOpensTheRunningTournamentFromTheBackendOrTheFailPopup()
+	{
+		gui.activeTournamentPopup = popup;
+		popup.gameObject.SetActive(false);
+		gui.tournamentButton.OpenTournament();
+		Assert.True(gui.failPopup.gameObject.activeSelf && !popup.gameObject.activeSelf);
+
+		Board(0, 0);
+		PlayFabService.Register("GetActiveTournament", r => new { ResultType = 0, Value = new { competitionKey = "stage", rangeValue = 3.5, timeToEnd = 90.0,
+			ranges = new[] { new { valueFrom = 0, valueTo = 3, rewards = new[] { new { placeFrom = 0, placeTo = 4, type = 1, amount = 5 } } } } } });
+		gui.tournamentButton.OpenTournament();
+		Assert.True(popup.gameObject.activeSelf);
+		Assert.Equal("Pass as many stages as you can.", Text(popup.competitionDesc));
+		Assert.Equal("Ends in 00:01:30", Text(popup.timeText));
+		Assert.Equal("1-5 5", Prize(popup.reward));
+
+		PlayFabService.Register("CollectTournamentReward", r => new { ResultType = 0 });
+		popup.FinishTournament();
+		Assert.Equal(5, PlayerAmountController.Instance.PremiumAmount);
 	}
 
 	[Fact]
