@@ -8,11 +8,16 @@ public class CameraManager : MonoBehaviour
 	public static CameraManager instance;
 
 	public int activeFrame;
+	public LightController lightController;
+	public Transform sun;
 
 	void Awake()
 	{
 		instance = this;
 	}
+
+	/// <summary>At the game's start the sun turns for the current car and view.</summary>
+	void Start() => lightController.Init(sun);
 
 	public int GetActiveFrame() => activeFrame;
 }

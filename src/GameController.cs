@@ -28,26 +28,32 @@ public partial class GameController : MonoBehaviour
 
 	/// <summary>
 	/// Each tap takes the player's gear score off the current opponent; a beaten opponent pays its
-	/// reward and the next one comes. Reaching the next stage counts as a stage won for the rater.
+	/// reward and the next one comes. Reaching the next stage counts as a stage won for the rater,
+	/// and the map takes that stage's variant. The opponent's model plays the tap and the defeat.
 	/// </summary>
 	public void Tap(int count)
 	{
 		var current = OpponentsController.Instance.opponents[0];
 		current.health -= PlayerGearScoreController.GetForcedTotalGearScore() * count;
 		PlayerPrefsController.SetInt("Taps", PlayerPrefsController.GetInt("Taps") + count);
+		current.model.PlayTappedAnim();
 		if (current.health > 0)
 			return;
+		current.model.PlayDefeatAnim();
 		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
 		var stage = StagesManager.LoadCurrentStage();
 		StagesManager.OpponentDefeated();
 		PlayerPrefsController.SetInt("OpponentsDefeated", PlayerPrefsController.GetInt("OpponentsDefeated") + 1);
-		if (StagesManager.LoadCurrentStage() != stage)
+		var nextStage = StagesManager.LoadCurrentStage() != stage;
+		if (nextStage)
 			StandardRater.Instance.StageWon();
 		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);
 		if (MapController.instance)
 		{
 			MapController.instance.PlayDefeatAnim();
 			MapController.instance.PlayRewardParticles(true, false);
+			if (nextStage)
+				MapController.instance.SetVariant(StagesManager.LoadCurrentStage().mapVariant);
 		}
 	}
 }

@@ -20,4 +20,6 @@ public class Opponent
 public class Stage
 {
 	public List<Opponent> opponents;
+	/// <summary>The name of the map's cube variant that the stage is fought on.</summary>
+	public string mapVariant;
 }

@@ -35,14 +35,17 @@ public static class GameScenes
 		var prefabs = Scene.Prefabs();
 		Scene.Add<SpriteHolder>("SpriteHolder");
 		Scene.Add<GameController>("GameController", null, Views);
-		Scene.Add<CameraManager>("CameraManager");
+		var cameras = Scene.Add<CameraManager>("CameraManager", null, c => c.sun = new GameObject("Sun").transform);
 		Scene.Add<MainCam>("MainCamera");
 		Scene.Add<SceneCameraHolder>("SceneCameras");
-		var light = Scene.Add<LightController>("Light");
+		var light = Scene.Add<LightController>("Light", null, l => (l.sun, cameras.lightController) = (cameras.sun, l));
 		light.rotationsBack = new List<Vector3> { new Vector3(40f, 30f, 0f), new Vector3(45f, 60f, 0f), new Vector3(50f, 90f, 0f) };
 		light.rotationsFront = new List<Vector3> { new Vector3(40f, 210f, 0f), new Vector3(45f, 240f, 0f), new Vector3(50f, 270f, 0f) };
-		Scene.Add<MapController>("Map", null, Views);
-		Scene.Add<OpponentsController>("Opponents", null, Views);
+		var map = Scene.Add<MapController>("Map", null, Views);
+		Scene.Set(map.GetComponentInChildren<MapCubeMatrix>(), "meshes", new[] { new Mesh { name = "cube_city" }, new Mesh { name = "cube_desert" } });
+		var trophy = Scene.Add<Trophy>("Trophy", map);
+		Scene.Set(trophy.gameObject.AddComponent<TrophyCollider>(), "control", trophy);
+		Opponents();
 		var tapSkill = Scene.Add<TapSkill>("TapSkill");
 		(tapSkill.id, tapSkill.bonus, tapSkill.duration) = (SkillID.Skill_2, 4f, 10f);
 
@@ -50,9 +53,11 @@ public static class GameScenes
 		for (var i = 0; i < cars.Length; i++)
 			cars[i] = Scene.Add<Transform>("Car" + (i + 1), prefabs).gameObject;
 		Scene.Add<GamePrefabHolder>("GamePrefabs").cars = cars;
-		Scene.Add<Garage>("Garage").rotationSpeed = 10f;
+		var garage = Scene.Add<Garage>("Garage");
+		(garage.rotationSpeed, garage.swipeSensitivity) = (10f, 0.5f);
 
 		var gui = Scene.Add<GUIController>("GUI", null, Views);
+		Scene.Add<BlockRaycaster>("BlockRaycaster", gui);
 		var row = Scene.Add<BasicUpgradeItem>("UpgradeRow", prefabs, Views);
 		(row.milestoneIconsController.milestoneColor, row.milestoneIconsController.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
 		(gui.upgradeInfoMilestones.milestoneColor, gui.upgradeInfoMilestones.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
@@ -86,5 +91,18 @@ public static class GameScenes
 			window.gameObject.SetActive(false);
 		foreach (var window in new[] { gui.upgradeInfoWindow, gui.raterWindow })
 			window.SetActive(false);
+	}
+
+	/// <summary>The opponents with their model pools, one of each variant, that the start fills with the opponent model prefabs.</summary>
+	public static OpponentsController Opponents()
+	{
+		var model = Scene.Add<OpponentModel>("Racer", Scene.Prefabs());
+		foreach (var body in model.GetComponentsInChildren<Renderer>(true))
+			body.sharedMaterial = new Material(Shader.Find("Outlined"));
+		return Scene.Add<OpponentsController>("Opponents", null, o =>
+		{
+			o.modelPools = Array.ConvertAll((OpponentModelVariant[])Enum.GetValues(typeof(OpponentModelVariant)), v => Scene.Add<OpponentModelPool>(v + "Models", o, p => p.variant = v));
+			o.modelPrefabs = new List<GameObject> { model.gameObject };
+		}, Views);
 	}
 }

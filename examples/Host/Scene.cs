@@ -60,6 +60,9 @@ public static class Scene
 		return component;
 	}
 
+	/// <summary>Sets a serialized field, private ones included, as a scene file does.</summary>
+	public static void Set(Component component, string field, object value) => component.GetType().GetField(field, Fields).SetValue(component, value);
+
 	/// <summary>An inactive holder: what is made under it stays a template, as a prefab does.</summary>
 	public static Transform Prefabs()
 	{

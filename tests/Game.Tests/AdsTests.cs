@@ -22,7 +22,7 @@ public class AdsTests : EngineTest, IDisposable
 	{
 		Make<SpriteHolder>().iconCash = new Sprite();
 		Scene.Add<GameController>("Game");
-		Make<OpponentsController>().opponents = new[] { Make<OpponentController>() };
+		GameScenes.Opponents();
 		BasicUpgradeParametersManager.UpdateTotalGearScoreFromUpgrades();
 		var gui = Scene.Add<GUIController>("GUI", null, Views);
 		gui.enabled = false;

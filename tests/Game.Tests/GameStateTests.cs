@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using MIVEFEN.Localization;
 using UnityEngine;
 using Xunit;
@@ -16,9 +17,7 @@ public class GameStateTests : EngineTest
 	static OpponentController MakeOpponents()
 	{
 		Make<GameController>();
-		var opponent = Make<OpponentController>();
-		Make<OpponentsController>().opponents = new[] { opponent };
-		return opponent;
+		return GameScenes.Opponents().opponents[0];
 	}
 
 	[Fact]
@@ -43,6 +42,27 @@ public class GameStateTests : EngineTest
 		Engine.Run(2f, 0.05f);
 		Assert.False(SkillsManager.GetSkillActive(SkillID.Skill_2));
 		Assert.Equal((BigNumber)18, opponent.health);
+	}
+
+	[Fact]
+	public void TheOpponentShowsAModelOfItsKindThatPlaysTapsAndTheDefeat()
+	{
+		PlayerPrefs.SetInt("CurrentOpponent", 1);
+		StartGame();
+		var current = OpponentsController.Instance.opponents[0];
+		var bonus = current.model;
+		var anim = bonus.GetComponentInChildren<Animator>();
+		Assert.Equal(OpponentModelVariant.Bonus, bonus.variant);
+		Assert.True(bonus.gameObject.activeSelf && bonus.transform.parent == current.transform);
+		GameController.Instance.Tap(1);
+		Assert.Equal(new[] { "Idle", "TakeDamage@0" }, anim.played);
+		GameController.Instance.Tap(100);
+		Assert.Equal("Die", anim.played.Last());
+		Assert.Equal(OpponentModelVariant.Boss, current.model.variant);
+		Assert.True(current.model.gameObject.activeSelf);
+		Engine.Run(1.1f);
+		Assert.False(bonus.gameObject.activeSelf);
+		Assert.Same(OpponentsController.Instance.GetModelPool(OpponentModelVariant.Bonus).transform, bonus.transform.parent);
 	}
 
 	MapController MakeMap(params Sprite[] backgrounds)

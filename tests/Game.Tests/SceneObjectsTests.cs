@@ -29,6 +29,18 @@ public class SceneObjectsTests : EngineTest
 	}
 
 	[Fact]
+	public void TheStartSetsTheStagesCubesAndTurnsTheSunForCarOnesBackView()
+	{
+		PlayerPrefs.SetInt("CurrentOpponent", 2);
+		StartGame();
+		var filters = Get<MeshFilter[]>(Get<MapCubeMatrix>(MapController.instance, "map"), "meshFilters");
+		Assert.All(filters, f => Assert.Equal("cube_city", f.mesh.name));
+		Assert.True((CameraManager.instance.sun.localEulerAngles - new Vector3(40f, 30f, 0f)).magnitude < 1e-3f);
+		GameController.Instance.Tap(1000);
+		Assert.All(filters, f => Assert.Equal("cube_desert", f.mesh.name));
+	}
+
+	[Fact]
 	public void BlockRaycasterBlocksForUnscaledSecondsEvenWhenTimeIsStopped()
 	{
 		var blocker = Make<BlockRaycaster>();
