@@ -60,7 +60,7 @@ public static class GameScenes
 		Scene.Add<BlockRaycaster>("BlockRaycaster", gui);
 		var row = Scene.Add<BasicUpgradeItem>("UpgradeRow", prefabs, Views);
 		(row.milestoneIconsController.milestoneColor, row.milestoneIconsController.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
-		(gui.upgradeInfoMilestones.milestoneColor, gui.upgradeInfoMilestones.milestoneGray) = (Color.white, new Color(0.5f, 0.5f, 0.5f));
+		(gui.upgradeInfoMilestones.milestoneColor, gui.upgradeInfoMilestones.milestoneGray) = (row.milestoneIconsController.milestoneColor, row.milestoneIconsController.milestoneGray);
 		gui.upgradeInfoMilestones.transform.SetParent(gui.upgradeInfoWindow.transform, false);
 		row.upgradeAnimation.clip = new AnimationClip { name = "Unlock_Ugrade_Press" };
 		Scene.Add<BasicUpgradeItemsController>("Upgrades", gui, u => u.prefabBasicUpgradeItem = row.gameObject, Views).UpgradeMultiplierInfo.localizationId = "basicupgrades_multiplier_x1";
