@@ -41,10 +41,10 @@ public partial class GameController : MonoBehaviour
 			return;
 		current.model.PlayDefeatAnim();
 		PlayerAmountController.Instance.SoftAmount += GameManager.RewardForOpponent(current.opponent);
-		var stage = StagesManager.LoadCurrentStage();
+		var stage = StagesManager.StageIndex;
 		StagesManager.OpponentDefeated();
 		PlayerPrefsController.SetInt("OpponentsDefeated", PlayerPrefsController.GetInt("OpponentsDefeated") + 1);
-		var nextStage = StagesManager.LoadCurrentStage() != stage;
+		var nextStage = StagesManager.StageIndex != stage;
 		if (nextStage)
 			StandardRater.Instance.StageWon();
 		current.SetOpponent(StagesManager.LoadCurrentOpponent() ?? current.opponent);

@@ -15,7 +15,7 @@ public class StagesManager : ScriptableObject
 	static StagesManager data;
 	static List<Stage> Stages => (data ? data : data = Resources.Load<StagesManager>("Stages")).stages;
 
-	static int StageIndex => PlayerPrefsController.GetInt(StageKey, 0);
+	public static int StageIndex => PlayerPrefsController.GetInt(StageKey, 0);
 	static int OpponentIndex => PlayerPrefsController.GetInt(OpponentKey, 0);
 
 	public static Stage LoadCurrentStage() => Stages[System.Math.Min(StageIndex, Stages.Count - 1)];

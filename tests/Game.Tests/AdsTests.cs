@@ -140,9 +140,9 @@ public class AdsTests : EngineTest, IDisposable
 	public void RaterAsksAfterStagesWonFromTheFirstSessionAtMostTenTimesUntilRated()
 	{
 		var gui = MakeGame();
-		void Beat(int opponent)
+		void Beat(int opponent, int stage = 0)
 		{
-			PlayerPrefs.SetInt("CurrentStage", 0);
+			PlayerPrefs.SetInt("CurrentStage", stage);
 			PlayerPrefs.SetInt("CurrentOpponent", opponent);
 			GameController.Instance.Tap(1000);
 		}
@@ -159,6 +159,12 @@ public class AdsTests : EngineTest, IDisposable
 		Assert.Same(gui.raterWindow, gui.backQueue.Single());
 		gui.RateLater();
 		Assert.False(gui.raterWindow.activeSelf);
+		Beat(2, 1);
+		Assert.Equal(2, Shown());
+		Assert.True(gui.raterWindow.activeSelf);
+		gui.RateLater();
+		Beat(0, 2);
+		Assert.Equal(2, Shown());
 		for (var i = 0; i < 12; i++)
 			Win();
 		Assert.Equal(10, Shown());
