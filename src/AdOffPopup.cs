@@ -12,6 +12,7 @@ public class AdOffPopup : AdPopup, IClose
 	/// </summary>
 	public override void ShowAd()
 	{
+		AdManager.SpecialReward -= Reward;
 		AdManager.SpecialReward += Reward;
 		GameController.Instance.offlineAds = true;
 		base.ShowAd();

@@ -69,6 +69,7 @@ public class AdPopup : MonoBehaviour, IClose
 				// video.
 				yield return new WaitForSeconds(1f);
 
+				AdManager.Instance.RewardedVideoClosedEvent -= AfterRewardedVideo;
 				AdManager.Instance.RewardedVideoClosedEvent += AfterRewardedVideo;
 				// canTap blocks a second tap until the popup is shown again.
 				canTap = false;

@@ -248,7 +248,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 			// while the target is valid.
 			reqLevel = int.MaxValue;
 		}
-		if (reqLevel >= BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
+		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) && _basicUpgradeParameterToBuy.valid)
 
 		{
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;

@@ -78,12 +78,10 @@ public class BlueprintAnimationContainer : MonoBehaviour
 		{
 			yield return null;
 		}
-		// The block starts even when the queue is empty, so the next AddBlueprint can still be
-		// delayed by up to 1.5 s.
-		StartCoroutine("AnimBlock");
 		if (queue.Count > 0)
 
 		{
+			StartCoroutine("AnimBlock");
 			BlueprintInfo blueprintInfo = queue.Dequeue();
 			GameObject blueprintObject = UnityEngine.Object.Instantiate(blueprintPrefab, GUIController.instance.gameObject.transform);
 			blueprintObject.transform.localPosition = Vector3.zero;

@@ -55,9 +55,9 @@ public class LoaderManager : MonoBehaviour
 	{
 		yield return null;
 		AsyncOperation loading = SceneManager.LoadSceneAsync("GameScene");
-		// progress never exceeds 1, so this loop ends only when the scene change destroys this
-		// object.
-		while (loading.progress <= 1)
+		// The loop ends when the load completes, unless the scene change destroys this object
+		// first.
+		while (loading.progress < 1)
 		{
 			Log ("load progress: " + loading.progress.ToString ("F3"));
 			var scale = loadingBar.localScale;

@@ -46,8 +46,7 @@ public class MapController : MonoBehaviour
 
     void RefreshSkillParticles()
     {
-        // Both operands test the same skill, so only Skill_1 decides whether the particles play.
-        var shouldPlay = SkillsManager.GetSkillActive(SkillID.Skill_1) || SkillsManager.GetSkillActive(SkillID.Skill_1);
+        var shouldPlay = SkillsManager.GetSkillActive(SkillID.Skill_1) || SkillsManager.GetSkillActive(SkillID.Skill_2);
         // Acts only on a change, so calling Play on a running system does not restart it.
         if (shouldPlay != skillParticleSystem.isPlaying)
         {

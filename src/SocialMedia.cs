@@ -260,6 +260,11 @@ public static class SocialMedia
     /// </summary>
     static void GetMeResult(string error, FacebookMeResult response)
     {
+        if (error != null)
+        {
+            LoginFailed(null);
+            return;
+        }
         facebookName = response.name;
         logged = true;
         PlayFabController.StartCoroutine(GetAvatar(response.id));

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook plug-in (Prime31), a sign-in stand-in: a login opens a session for the
-// local user, its token kept in PlayerPrefs, and fails offline; the game request dialog stores a
-// request that the graph path "me/apprequests" lists and a DELETE of its id removes.
+// local user, its token kept in PlayerPrefs; the login and the profile request fail offline; the
+// game request dialog stores a request that the graph path "me/apprequests" lists and a DELETE of
+// its id removes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -63,8 +64,13 @@ namespace Prime31
 
         public void checkSessionValidityOnServer(Action<bool> completionHandler) => completionHandler(FacebookAndroid.getAccessToken() != "");
 
-        public void getMe(Action<string, FacebookMeResult> completionHandler) =>
-            completionHandler(null, new FacebookMeResult { id = Environment.UserName, name = Environment.UserName });
+        public void getMe(Action<string, FacebookMeResult> completionHandler)
+        {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+                completionHandler("No connection", null);
+            else
+                completionHandler(null, new FacebookMeResult { id = Environment.UserName, name = Environment.UserName });
+        }
 
         public void graphRequest(string path, HTTPVerb verb, Action<string, object> completionHandler)
         {

@@ -64,6 +64,9 @@ public class AchievementsTests : EngineTest
 	{
 		PlayerPrefs.SetInt("Achievment_0", 2);
 		var pane = MakePane();
+		var platform = new Platform();
+		Social.Active = platform;
+		PlayerPrefs.SetInt("Trophies", 10);
 		var lockers = MenuPanel.instance.lockerController.lockers;
 		AchievmentManager.Instance.UpgradeAchievment(2);
 		pane.transform.localPosition = new Vector3(0f, 100f, 0f);
@@ -71,6 +74,7 @@ public class AchievementsTests : EngineTest
 		Assert.Equal("Beat 100 opponents", Text(Items(pane)[2].description));
 		Assert.Equal("Completed: 3/35", pane.complited.text);
 		Assert.Equal("+3%", pane.bonusValueText.text);
+		Assert.Equal(new[] { "achievement_trophies" }, platform.reported);
 		Engine.Run(0.7f);
 		Assert.Equal(0f, pane.transform.localPosition.y);
 		Assert.False(MainCam.instance.cam.enabled);

@@ -111,10 +111,11 @@ public class AdsTests : EngineTest, IDisposable
 		Assert.Equal((BigNumber)150, Soft);
 		off.Show();
 		off.ShowAd();
+		off.ShowAd();
 		Engine.Run(1.1f);
 		Assert.False(off.gameObject.activeSelf);
 		Assert.Equal((BigNumber)250, Soft);
-		Assert.Equal(3, PlayerAmountController.Instance.CollectAmount);
+		Assert.Equal((3, 1), (PlayerAmountController.Instance.CollectAmount, AdManager.videoAds));
 	}
 
 	[Fact]
@@ -134,6 +135,10 @@ public class AdsTests : EngineTest, IDisposable
 		Assert.Equal("A", Shown());
 		Engine.Run(0.2f, 0.1f);
 		Assert.Equal("A,B", Shown());
+		Engine.Run(3.1f, 0.1f);
+		container.AddBlueprint("C", null);
+		Engine.Run(0.2f, 0.1f);
+		Assert.EndsWith("C", Shown());
 	}
 
 	[Fact]

@@ -73,7 +73,7 @@ public class BackendTests : EngineTest
 			answers.Enqueue(new ExecuteCloudScriptResult
 			{
 				Error = new ScriptExecutionError { Message = "failed" },
-				Logs = new List<LogStatement> { new LogStatement { Level = "Error", Data = new { apiError = new { errorCode = code, errorMessage = "denied", errorDetails = new { Name = new[] { "bad" } } } } } }
+				Logs = new List<LogStatement> { new LogStatement { Level = "Error", Data = new { apiError = new { errorCode = code, errorMessage = "denied", errorDetails = new { Name = new[] { "bad" } } } } }, new LogStatement { Level = "Error" } }
 			});
 			Call();
 		}
@@ -136,12 +136,15 @@ public class BackendTests : EngineTest
 		PlayFabHelper.CheckSessionTicket(d => passed = d, null, "ok");
 		PlayFabHelper.CheckSessionTicket(null, (e, m, d) => passed = e + ":" + d, "data");
 		Assert.Equal("WrongSessionTicket:data", passed);
+		PlayFabHelper.SendEnable = false;
+		PlayFabHelper.CheckSessionTicket(null, (e, m, d) => passed = e + ":" + d, "off");
+		Assert.Equal("InvalidToken:off", passed);
 	}
 
 	[Fact]
 	public void SetTimeDiffernceRoundsTheOffsetToTheServerClockToHalfHours()
 	{
-		foreach (var (minutes, rounded) in new[] { (170, 180), (140, 150), (130, 120) })
+		foreach (var (minutes, rounded) in new[] { (170, 180), (140, 150), (130, 120), (-170, -180) })
 		{
 			PlayFabService.Clock = () => DateTime.Now.AddMinutes(-minutes);
 			PlayFabHelper.SetTimeDiffernce(null, null, null);

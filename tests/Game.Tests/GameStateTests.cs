@@ -98,7 +98,7 @@ public class GameStateTests : EngineTest
 		Assert.Same(sprites[id], Get<SpriteRenderer>(other, "backgroundRenderer").sprite);
 
 		var skill = Make<IdleSkill>();
-		skill.duration = 1f;
+		(skill.id, skill.duration) = (SkillID.Skill_2, 1f);
 		var skillParticles = Get<ParticleSystem>(map, "skillParticleSystem");
 		skill.Activate();
 		Assert.True(skillParticles.isPlaying);

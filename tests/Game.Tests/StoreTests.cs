@@ -47,6 +47,9 @@ public class StoreTests : EngineTest
 		Facebook.instance.graphRequest("me/apprequests", HTTPVerb.GET, (e, r) => gift = (IDictionary)Assert.Single((IList)((IDictionary)r)["data"]));
 		Assert.Equal("gift", gift["data"]);
 		Facebook.instance.graphRequest((string)gift["id"], HTTPVerb.DELETE, (e, r) => { });
+		Engine.SetInternetReachability(NetworkReachability.NotReachable);
+		SocialMedia.CheckLogged(answers.Add);
+		Assert.Equal(new[] { false, true, false }, answers);
 		SocialMedia.LogoutFacebook();
 		Assert.False(SocialMedia.Logged);
 		(FacebookManager.sessionOpenedEvent, FacebookManager.loginFailedEvent) = (null, null);

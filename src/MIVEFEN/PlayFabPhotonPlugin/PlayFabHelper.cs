@@ -144,7 +144,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             else
             {
                 if (OnFail != null)
-                    OnFail(ErrorType.InvalidToken, string.Empty, null);
+                    OnFail(ErrorType.InvalidToken, string.Empty, customData);
             }
         }
 
@@ -463,7 +463,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                     for (int i = result.Logs.Count - 1; i >= 0; i--)
                     {
                         LogStatement log = result.Logs[i];
-                        if (log.Level == "Error" && log.Data.GetType() == typeof(JsonObject))
+                        if (log.Level == "Error" && log.Data?.GetType() == typeof(JsonObject))
                         {
                             var logData = (JsonObject)log.Data;
                             if (logData.Keys.Contains("apiError") && logData["apiError"].GetType() == typeof(JsonObject))
@@ -518,7 +518,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 			{
 				if (OnFail != null)
 				{
-					OnFail(error, string.Empty, null);
+					OnFail(error, string.Empty, customData);
 				}
 			}
 		}
@@ -535,11 +535,10 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 DateTime serverDate = obj.Time;
                 // Positive when the device clock runs ahead of the server.
                 timeDiffernce = myCurrentDate.Subtract(serverDate);
-                var sub = timeDiffernce.Value;
+                var sub = timeDiffernce.Value.Duration();
                 // Rounds to the nearest half hour using only the Hours and Minutes parts: an
                 // offset of 2:50 gives 3:00, 2:20 gives 2:30 and 2:10 gives 2:00. Days are
-                // dropped, and negative offsets have negative Minutes, so they always take the
-                // last branch.
+                // dropped, and a negative offset is rounded by its size and keeps its sign.
                 if (sub.Minutes >= 45)
                 {
                     fullHourTimeDiffernce = new TimeSpan(sub.Hours + 1, 0, 0);
@@ -551,6 +550,10 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 else if (sub.Minutes < 15)
                 {
                     fullHourTimeDiffernce = new TimeSpan(sub.Hours, 0, 0);
+                }
+                if (timeDiffernce.Value < TimeSpan.Zero)
+                {
+                    fullHourTimeDiffernce = fullHourTimeDiffernce.Value.Negate();
                 }
 
                 if (OnSuccess != null)
