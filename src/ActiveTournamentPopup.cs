@@ -190,9 +190,9 @@ public class ActiveTournamentPopup : TournamentPopup
 		TournamentManager.CollectReward(currentPosition, CollectRewardResult);
 	}
 
-	void CollectRewardResult(bool obj)
+	void CollectRewardResult(bool collected)
 	{
-		if (obj)
+		if (collected)
 		{
 			Close();
 			GUIController.instance.finishTournamentPopup.Show(currentPosition, currentReward);

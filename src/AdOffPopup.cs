@@ -47,10 +47,10 @@ public class AdOffPopup : AdPopup, IClose
 		rewardText.SetText("+" + rewardCash.GetAmount());
 	}
 
-	void Reward(bool data)
+	void Reward(bool watched)
 	{
 		AdManager.SpecialReward -= Reward;
-		if (data)
+		if (watched)
 		{
 			PlayerAmountController.Instance.CollectAmount += 3;
 			PlayerAmountController.Instance.forceUpdate = true;

@@ -83,11 +83,11 @@ public class AdPopup : MonoBehaviour, IClose
 		}
 	}
 
-	void AfterRewardedVideo(bool data)
+	void AfterRewardedVideo(bool watched)
 	{
 		AdManager.Instance.RewardedVideoClosedEvent -= AfterRewardedVideo;
 		loadingBlend.SetActive(false);
-		if (data)
+		if (watched)
 		{
 			AdRewardController.Instance.AddReward(AdRewardController.Instance.currentReward);
 			AdManager.videoAds++;

@@ -127,9 +127,9 @@ public static class SocialMedia
     /// <summary>
     /// A token that the server rejects falls back to a full interactive Facebook login.
     /// </summary>
-    private static void CheckValidity(bool obj)
+    private static void CheckValidity(bool valid)
     {
-        if (obj)
+        if (valid)
         {
             LoginSuccess();
         }
@@ -290,7 +290,7 @@ public static class SocialMedia
         }
     }
 
-    static void LoginFailed(P31Error obj)
+    static void LoginFailed(P31Error error)
     {
         Log("Login Failed");
         logged = false;

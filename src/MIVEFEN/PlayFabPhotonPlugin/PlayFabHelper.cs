@@ -189,9 +189,9 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             PlayFabClientAPI.ExecuteCloudScript(request, ExecuteCloudScriptSuccess, ExecuteCloudScriptFail, customData);
         }
 
-        static void ExecuteCloudScriptSuccess(ExecuteCloudScriptResult obj)
+        static void ExecuteCloudScriptSuccess(ExecuteCloudScriptResult result)
         {
-            object[] data = obj.CustomData as object[];
+            object[] data = result.CustomData as object[];
             // Results whose custom data is not the six-element array are ignored and no callback
             // fires.
             if (data != null && data.Length == 6)
@@ -199,15 +199,15 @@ namespace MIVEFEN.PlayFabPhotonPlugin
                 CloudScriptResult OnSuccess = data[0] as CloudScriptResult;
                 CustomDataError OnFail = data[1] as CustomDataError;
                 object customData = data[2];
-                if (obj.Error != null)
+                if (result.Error != null)
                 {
-					ServerScriptFail(obj, OnFail, customData);
+					ServerScriptFail(result, OnFail, customData);
                 }
                 else
                 {
 					// FunctionResult is assumed to be a JSON object; any other result shape makes
 					// this cast yield null and the next line throws.
-					var jsonObject = obj.FunctionResult as JsonObject;
+					var jsonObject = result.FunctionResult as JsonObject;
 
 					// JSON integers arrive as ulong here; any other numeric type for ResultType
 					// counts as a wrong result.
@@ -260,7 +260,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 								case ScriptResultType.RateLimit:
 									// Resent after a random 0.5 to 1.5 second wait so clients
 									// throttled together do not retry in lockstep.
-									PlayFabController.StartCoroutine(ExecuteCloudScriptAgain(obj.Request as ExecuteCloudScriptRequest, obj.CustomData, UnityEngine.Random.Range(0.5f, 1.5f)));
+									PlayFabController.StartCoroutine(ExecuteCloudScriptAgain(result.Request as ExecuteCloudScriptRequest, result.CustomData, UnityEngine.Random.Range(0.5f, 1.5f)));
 									break;
 								case ScriptResultType.WrongSessionTicket:
 									if (OnFail != null)
@@ -426,18 +426,18 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             }
         }
 
-        static void ExecuteCloudScriptFail(PlayFabError obj)
+        static void ExecuteCloudScriptFail(PlayFabError error)
         {
-			object[] data = obj.CustomData as object[];
+			object[] data = error.CustomData as object[];
 			if (data != null && data.Length == 6)
 			{
 				// Only the two throttling codes are retried; every other platform error goes
 				// straight to the caller as ErrorType.PlayFab.
-				if ((int)obj.Error == requestRateLimitErrorCode || (int)obj.Error == concurrentRequestLimitErrorCode)
+				if ((int)error.Error == requestRateLimitErrorCode || (int)error.Error == concurrentRequestLimitErrorCode)
 				{
 					if(data[3] != null)
 					{
-                        PlayFabController.StartCoroutine(ExecuteCloudScriptAgain(data[3] as ExecuteCloudScriptRequest, obj.CustomData));
+                        PlayFabController.StartCoroutine(ExecuteCloudScriptAgain(data[3] as ExecuteCloudScriptRequest, error.CustomData));
                         return;
                     }
 				}
@@ -445,7 +445,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 				object customData = data[2];
 				if (OnFail != null)
 				{
-					OnFail(ErrorType.PlayFab, obj.ErrorMessage, customData);
+					OnFail(ErrorType.PlayFab, error.ErrorMessage, customData);
 				}
 			}
         }
@@ -523,16 +523,16 @@ namespace MIVEFEN.PlayFabPhotonPlugin
 			}
 		}
 
-		static void GetTimeSuccess(GetTimeResult obj)
+		static void GetTimeSuccess(GetTimeResult result)
         {
-            object[] storage = obj.CustomData as object[];
+            object[] storage = result.CustomData as object[];
             // A missing or non-array custom data makes storage null and this length check throws.
             if (storage.Length == 4)
             {
                 DateTime myCurrentDate = (DateTime)storage[0];
                 object customData = storage[1];
                 CustomDataResult OnSuccess = storage[2] as CustomDataResult;
-                DateTime serverDate = obj.Time;
+                DateTime serverDate = result.Time;
                 // Positive when the device clock runs ahead of the server.
                 timeDiffernce = myCurrentDate.Subtract(serverDate);
                 var sub = timeDiffernce.Value.Duration();
@@ -563,16 +563,16 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             }
         }
 
-        static void GetTimeFail(PlayFabError obj)
+        static void GetTimeFail(PlayFabError error)
         {
-            object[] storage = obj.CustomData as object[];
+            object[] storage = error.CustomData as object[];
             if (storage.Length == 4)
             {
                 object customData = storage[1];
                 CustomDataError OnFail = storage[3] as CustomDataError;
                 if (OnFail != null)
                 {
-                    OnFail(ErrorType.PlayFab, obj.ErrorMessage, customData);
+                    OnFail(ErrorType.PlayFab, error.ErrorMessage, customData);
                 }
             }
         }

@@ -99,7 +99,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             }
         }
 
-        private static void ValidateGooglePlayPurchaseSuccess(ValidateGooglePlayPurchaseResult obj)
+        private static void ValidateGooglePlayPurchaseSuccess(ValidateGooglePlayPurchaseResult result)
         {
             // Cleared before the callback so a receipt is never resent after the server has given
             // an answer.
@@ -107,34 +107,34 @@ namespace MIVEFEN.PlayFabPhotonPlugin
             PlayerPrefs.SetString(PlayFabHelper.prefixPlayerPref + "gpSig", string.Empty);
             PlayerPrefs.SetString(PlayFabHelper.prefixPlayerPref + "id", string.Empty);
 
-            object[] data = obj.CustomData as object[];
+            object[] data = result.CustomData as object[];
             if (data != null && data.Length == 2)
             {
                 var callback = data[0] as Action<ValidateGooglePlayPurchaseResult>;
                 if (callback != null)
-                    callback(obj);
+                    callback(result);
             }
         }
 
-        private static void ValidateGooglePlayPurchaseFail(PlayFabError obj)
+        private static void ValidateGooglePlayPurchaseFail(PlayFabError error)
         {
             PlayerPrefs.SetString(PlayFabHelper.prefixPlayerPref + "gpJson", string.Empty);
             PlayerPrefs.SetString(PlayFabHelper.prefixPlayerPref + "gpSig", string.Empty);
             PlayerPrefs.SetString(PlayFabHelper.prefixPlayerPref + "id", string.Empty);
 
-            object[] data = obj.CustomData as object[];
+            object[] data = error.CustomData as object[];
             if (data != null && data.Length == 2)
             {
                 var callback = data[1] as Error;
                 if (callback != null)
                 {
-                    if (obj.Error == PlayFabErrorCode.ReceiptAlreadyUsed)
+                    if (error.Error == PlayFabErrorCode.ReceiptAlreadyUsed)
                     {
                         callback(ErrorType.ReceiptAlreadyUsed, string.Empty);
                     }
                     else
                     {
-                        callback(ErrorType.PlayFab, obj.ErrorMessage);
+                        callback(ErrorType.PlayFab, error.ErrorMessage);
                     }
                 }
             }
