@@ -13,7 +13,7 @@ public class AddSoftFromOff
 	/// This is 600 seconds. Only absences at least this long offer the ad popup. Shorter ones pay
 	/// directly.
 	/// </summary>
-	const float timeSinceQuit = 10 * 60;
+	const float minTimeSinceQuitForAd = 10 * 60;
 
 	public static void SaveOpponentInfo()
 	{
@@ -32,7 +32,7 @@ public class AddSoftFromOff
 		if (o.bonusOpponent)
 		{
 			//dopasowanie do ilosci nagrody zdobywanej milionami !
-			sreward = (o.rewardSoft / (double)(2)).GetSaveFormat();
+			sreward = (o.rewardSoft / 2).GetSaveFormat();
 		}
 		else
 		{
@@ -60,7 +60,7 @@ public class AddSoftFromOff
 		float time = GetTimeSinceExit();
 		bool connection = ConnectivityManager.Instance.IsInternetConnected();
 		bool cardTutorial = TutorialController.GetCardTutorialFinish();
-		if (time >= timeSinceQuit && connection && cardTutorial)
+		if (time >= minTimeSinceQuitForAd && connection && cardTutorial)
 		{
 			GUIController.instance.adOffPopup.Show();
 		}
@@ -80,8 +80,7 @@ public class AddSoftFromOff
 			string[] dataToSave = saveData.Split('|');
 			DateTime lastSaveTime = DateTime.Parse(dataToSave[0]);
 			//wyliczam sumaryczny czas gry od poprzedniego wejscia w timeSinceQuit = Period of time since exit
-			float timeSinceQuit = (float)(PlayfabManager.Instance.ServerTime - lastSaveTime).TotalSeconds;
-			return timeSinceQuit;
+			return (float)(PlayfabManager.Instance.ServerTime - lastSaveTime).TotalSeconds;
 		}
 		else
 		{
@@ -114,11 +113,11 @@ public class AddSoftFromOff
 			softToAdd += doublecash * 2;
 
 			// Fractions are floored before payout.
-			return (BigNumber)(softToAdd.FloorRoundedValue());
+			return softToAdd.FloorRoundedValue();
 		}
 		else
 		{
-			return (BigNumber)0;
+			return 0;
 		}
 	}
 

@@ -128,10 +128,10 @@ public class BasicUpgradeItemsController : MenuObject
 	private void OnCardRefresh(bool obj)
 
 	{
-		foreach (BasicUpgradeItem basicUpgradeItems in BasicUpgradeItemsList)
+		foreach (BasicUpgradeItem basicUpgradeItem in BasicUpgradeItemsList)
 
 		{
-			basicUpgradeItems.UpdateCardBonuses();
+			basicUpgradeItem.UpdateCardBonuses();
 		}
 	}
 
@@ -241,10 +241,10 @@ public class BasicUpgradeItemsController : MenuObject
 	public void UpdateGearScoreBonus()
 
 	{
-		foreach (BasicUpgradeItem basicUpgradeItems in BasicUpgradeItemsList)
+		foreach (BasicUpgradeItem basicUpgradeItem in BasicUpgradeItemsList)
 
 		{
-			basicUpgradeItems.UpdateBonuses();
+			basicUpgradeItem.UpdateBonuses();
 		}
 	}
 
@@ -339,17 +339,17 @@ public class BasicUpgradeItemsController : MenuObject
 		// The enum value is used directly as the level count, as with x10 meaning 10; max is
 		// replaced by a search for each part.
 		int levels = (int)upgradeMultiplierEnum;
-		foreach (BasicUpgradeItem basicUpgradeItems in BasicUpgradeItemsList)
+		foreach (BasicUpgradeItem basicUpgradeItem in BasicUpgradeItemsList)
 
 		{
 			if (upgradeMultiplierEnum == UpgradeMultiplierEnum.max)
 
 			{
-				levels = MaxLevel(basicUpgradeItems);
+				levels = MaxLevel(basicUpgradeItem);
 			}
-			basicUpgradeItems.ResetButtonState();
-			basicUpgradeItems.UpdateValues(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeItems.basicUpgradeType, basicUpgradeItems.basicUpgradeParameter.lv + levels));
-			if (BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeItems.basicUpgradeType) == 0)
+			basicUpgradeItem.ResetButtonState();
+			basicUpgradeItem.UpdateValues(BasicUpgradeParametersManager.GetBasicUpgradeParameterByLv(basicUpgradeItem.basicUpgradeType, basicUpgradeItem.basicUpgradeParameter.lv + levels));
+			if (BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeItem.basicUpgradeType) == 0)
 
 			{
 				// Stops after the first part that has never been bought, since the parts after it
@@ -393,13 +393,13 @@ public class BasicUpgradeItemsController : MenuObject
 	private BasicUpgradeItem GetBasicUpgradeItemByBasicUpgradeType(BasicUpgradeType basicUpgradeType)
 
 	{
-		foreach (BasicUpgradeItem basicUpgradeItems in BasicUpgradeItemsList)
+		foreach (BasicUpgradeItem basicUpgradeItem in BasicUpgradeItemsList)
 
 		{
-			if (basicUpgradeItems.basicUpgradeType == basicUpgradeType)
+			if (basicUpgradeItem.basicUpgradeType == basicUpgradeType)
 
 			{
-				return basicUpgradeItems;
+				return basicUpgradeItem;
 			}
 		}
 		return null;
