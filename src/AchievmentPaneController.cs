@@ -209,7 +209,7 @@ public class AchievmentPaneController : MonoBehaviour, IClose, IGuiControl
 					complited.text = string.Format(LocalizationManager.GetText("achievments_completed"), progress);
 
 					performanceBonus.localizationId = "achievments_bonus_name";
-					performanceBonus.localizationParams[0] = string.Format(string.Empty);
+					performanceBonus.localizationParams[0] = string.Empty;
 					bonusValueText.text = string.Format("+{0}%", bonus.ToString());
 
 					performanceBonus.Refresh();
@@ -400,7 +400,7 @@ public class AchievmentPaneController : MonoBehaviour, IClose, IGuiControl
 		{
 			collectAllButton.interactable = false;
 			collectAllButton.image.sprite = SpriteHolder.instance.grayButtonSprite;
-			GUIController.instance.achievementsNotification.SetActive(false);;
+			GUIController.instance.achievementsNotification.SetActive(false);
 		}
 
 		if (visible)
@@ -411,7 +411,7 @@ public class AchievmentPaneController : MonoBehaviour, IClose, IGuiControl
 			complited.text = string.Format(LocalizationManager.GetText("achievments_completed"), progress);
 
 			performanceBonus.localizationId = "achievments_bonus_name";
-			performanceBonus.localizationParams[0] = string.Format(string.Empty);
+			performanceBonus.localizationParams[0] = string.Empty;
 			bonusValueText.text = string.Format("+{0}%", bonus.ToString());
 
 			performanceBonus.Refresh();

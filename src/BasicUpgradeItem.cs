@@ -238,7 +238,6 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 
 	{
 		toBuy = _basicUpgradeParameterToBuy;
-		float mult = globalBonus;
 		bool hasSkills = BasicUpgradeSkillsManager.HasUpgradeSkills(basicUpgradeParameter.basicUpgradeType);
 		int reqLevel = BasicUpgradeSkillsManager.GetReqLevel(basicUpgradeParameter.basicUpgradeType);
 		if (!hasSkills)
@@ -258,7 +257,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 			// that is checked.
 			cost -= cost * AscendManager.GetAscendCostBonus() * cardCostBonus;
 			BigNumber gearScoreGain = basicUpgradeParameterToBuy.gearScore - basicUpgradeParameter.gearScore;
-			gearScoreGain *= mult;
+			gearScoreGain *= globalBonus;
 			string value = "+" + GetFormattedDamage(gearScoreGain);
 			gearScoreToUpgrade.RefreshExplicit(value);
 		}
@@ -277,7 +276,7 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 			buyButton.gameObject.SetActive(true);
 		}
 		BigNumber currentGearScore = BasicUpgradeParametersDataController.GetBasicUpgradeParameter(basicUpgradeParameter.basicUpgradeType).gearScore;
-		currentGearScore *= mult;
+		currentGearScore *= globalBonus;
 		gearScore.SetText(string.Format(damageFormat, string.Empty), currentGearScore.GetAmount());
 		commonLevel.text = commonLevelString;
 		rareLevel.text = rareLevelString;
@@ -357,12 +356,11 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 
 		{
 			float ascendCostBonus = AscendManager.GetAscendCostBonus();
-			float cardBonus = cardCostBonus;
 			basicUpgradeParameterToBuy = _basicUpgradeParameterToBuy;
 			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
 			// If the two bonuses add up to more than 1, this factor is negative and any balance
 			// passes the check.
-			cost *= 1f - ascendCostBonus - cardBonus;
+			cost *= 1f - ascendCostBonus - cardCostBonus;
 			if (softAmount >= cost)
 
 			{
@@ -534,14 +532,13 @@ public class BasicUpgradeItem : MonoBehaviour, IGuiControl
 	{
 		OnShow();
 		float ascendCostBonus = AscendManager.GetAscendCostBonus();
-		float cardBonus = cardCostBonus;
 		int reqLevel = BasicUpgradeSkillsManager.GetReqLevel(basicUpgradeParameter.basicUpgradeType);
 		bool hasSkills = BasicUpgradeSkillsManager.HasUpgradeSkills(basicUpgradeParameter.basicUpgradeType);
 		if (reqLevel > BasicUpgradeParametersManager.GetUpgradeLv(basicUpgradeType) || !hasSkills)
 
 		{
 			BigNumber cost = basicUpgradeParameterToBuy.totalCost - basicUpgradeParameter.totalCost;
-			cost *= 1f - ascendCostBonus - cardBonus;
+			cost *= 1f - ascendCostBonus - cardCostBonus;
 			// Clearing the other state makes the milestone look redraw fully if the mode switches
 			// back later.
 			milestoneButtonState = null;

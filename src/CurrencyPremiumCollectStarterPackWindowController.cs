@@ -31,11 +31,11 @@ public class CurrencyPremiumCollectStarterPackWindowController : StarterPackWind
         headerImage.sprite = SpriteHolder.instance.GetLocalizedSprite(LanguageSpriteType.CollectPack);
 
         if (data.iapID == "currency_pack_1") {
-            title.text = MIVEFEN.Localization.LocalizationManager.GetText("pack_hard1_title");
+            title.text = LocalizationManager.GetText("pack_hard1_title");
         } else if (data.iapID == "currency_pack_2") {
-            title.text = MIVEFEN.Localization.LocalizationManager.GetText("pack_hard2_title");
+            title.text = LocalizationManager.GetText("pack_hard2_title");
         } else if (data.iapID == "currency_pack_3") {
-            title.text = MIVEFEN.Localization.LocalizationManager.GetText("pack_hard3_title");
+            title.text = LocalizationManager.GetText("pack_hard3_title");
         }
     }
 }

@@ -56,14 +56,13 @@ public class Garage : MonoBehaviour
 		{
 			Destroy (carModel);
 		}
-		var model = Object.Instantiate (GamePrefabHolder.instance.GetCar(prefabName, true));
-		carModel = model;
+		carModel = Object.Instantiate (GamePrefabHolder.instance.GetCar(prefabName, true));
 		carModel.transform.parent = carHolder.transform;
 		carModel.transform.localPosition = new Vector3 (0,-0.088f,0);
 		carModel.transform.localRotation = Quaternion.Euler(0f,0f,0f);
 		carModel.transform.localScale = Vector3.one;
 		// Applied to the whole hierarchy so every child mesh shows in the garage view.
-		LayerHelper.SetLayerRecursively(model, GARAGE_LAYER);
+		LayerHelper.SetLayerRecursively(carModel, GARAGE_LAYER);
 	}
 	
 	public void TouchDown()

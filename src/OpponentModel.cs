@@ -153,7 +153,6 @@ public class OpponentModel : MonoBehaviour
 		defeatAnimDuration = 0.5f;
 		
 		// Particle renderers are skipped so effects are not recoloured or cast shadows.
-		var colorRenderers = GetComponentsInChildren<Renderer>().Where(r => !(r is ParticleSystemRenderer)).ToArray();
-		this.colorRenderers = colorRenderers;
+		colorRenderers = GetComponentsInChildren<Renderer>().Where(r => !(r is ParticleSystemRenderer)).ToArray();
 	}
 }
