@@ -1,5 +1,5 @@
 // Stand-in for the engine's in-app purchasing (UnityEngine.Purchasing): a purchase's event
-// arguments with the bought product's receipt and id.
+// arguments with the bought product's receipt, id and listed price.
 namespace UnityEngine.Purchasing
 {
     public class ProductDefinition
@@ -16,6 +16,7 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; }
         public string receipt { get; }
+        public ProductMetadata metadata { get; } = new ProductMetadata();
 
         public Product(ProductDefinition definition, string receipt)
         {

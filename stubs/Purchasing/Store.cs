@@ -40,21 +40,11 @@ namespace UnityEngine.Purchasing
         public string localizedPriceString { get; internal set; }
     }
 
-    /// <summary>A product as the store lists it, with its price.</summary>
-    public class ListedProduct : Product
-    {
-        public ProductMetadata metadata { get; } = new ProductMetadata();
-
-        internal ListedProduct(string id) : base(new ProductDefinition(id), null)
-        {
-        }
-    }
-
     public class ProductCollection
     {
-        internal readonly Dictionary<string, ListedProduct> byId = new Dictionary<string, ListedProduct>();
+        internal readonly Dictionary<string, Product> byId = new Dictionary<string, Product>();
 
-        public ListedProduct WithID(string id) => byId.GetValueOrDefault(id);
+        public Product WithID(string id) => byId.GetValueOrDefault(id);
     }
 
     public class ConfigurationBuilder
@@ -63,7 +53,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, decimal price)
         {
-            (products.byId[id] = new ListedProduct(id)).metadata.localizedPriceString = price.ToString("C", CultureInfo.GetCultureInfo("en-US"));
+            (products.byId[id] = new Product(new ProductDefinition(id), null)).metadata.localizedPriceString = price.ToString("C", CultureInfo.GetCultureInfo("en-US"));
             return this;
         }
     }

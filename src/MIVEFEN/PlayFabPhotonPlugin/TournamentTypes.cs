@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace MIVEFEN.PlayFabPhotonPlugin
 {
-    /// <summary>A tournament's date; no file reads its members yet.</summary>
+    /// <summary>A tournament's date.</summary>
     [Serializable]
     public class Date
     {

@@ -92,7 +92,7 @@ namespace MIVEFEN.PlayFabPhotonPlugin
         InvalidToken
     }
 
-    /// <summary>The action the web script runs; no caller in the game's files names one yet.</summary>
+    /// <summary>The action the web script runs.</summary>
     public enum PhpActionType
     {
         None
